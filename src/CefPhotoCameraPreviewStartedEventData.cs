@@ -1,0 +1,16 @@
+using Cyriren.Platform.ViewStates;
+
+namespace Cyriren.Platform.Cef;
+
+/// <summary>
+/// Carries only the session id that the browser sent.
+/// </summary>
+internal class CefPhotoCameraPreviewStartedEventData
+{
+    public string sessionId { get; set; }
+
+    public static implicit operator PhotoCameraPreviewStartedEventData(CefPhotoCameraPreviewStartedEventData @event) => new()
+    {
+        SessionId = @event.sessionId
+    };
+}
