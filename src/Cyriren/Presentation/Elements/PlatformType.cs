@@ -1,0 +1,6 @@
+namespace Cyriren.Presentation.Elements;
+
+public enum PlatformType
+{
+    Cef
+}

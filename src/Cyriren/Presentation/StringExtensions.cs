@@ -1,0 +1,9 @@
+namespace Cyriren.Presentation;
+
+public static class StringExtensions
+{
+    public static bool IsNullOrEmpty(this string value)
+    {
+        return string.IsNullOrEmpty(value);
+    }
+}
