@@ -18,6 +18,7 @@ internal class PlatformModule : Module
     {
         services.AddSingleton<IMainThreadDispatcher, MainThreadDispatcher>();
         services.AddSingleton<IFileStorageService, DummyFileStorageService>();
+        services.AddSingleton<IPageCloseDialog, CefPageCloseDialog>();
 
         services.AddHttpClient();
 

@@ -204,6 +204,12 @@ public class WpfApplicationLifetime : IHostLifetime, IDisposable
             {
                 Locale = "ru-RU"
             };
+            settings.RegisterScheme(new CefCustomScheme
+            {
+                SchemeName = "https",
+                DomainName = _application.HostBaseAddress.Host,
+                SchemeHandlerFactory = new EmbeddedAssetSchemeHandlerFactory(_application.HostBaseAddress)
+            });
             // Cef.Initialize must run once per process and before any browser is created, hence
             // before AppWindow.
             CefSharp.Cef.Initialize(settings, false);
