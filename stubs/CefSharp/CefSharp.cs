@@ -89,17 +89,19 @@ public interface ISchemeHandlerFactory
 /// <summary>
 /// A response: status, mime type and body stream, set before the callback continues.
 /// </summary>
-public class ResourceHandler : IResourceHandler, IDisposable
+public class ResourceHandler : IResourceHandler
 {
     public string MimeType { get; set; } = "text/html";
     public Stream Stream { get; set; }
     public int StatusCode { get; set; } = 200;
     public CefErrorCode ErrorCode { get; set; }
-    public bool AutoDisposeStream { get; set; }
 
+    /// <summary>
+    /// With no browser to release it, the handler keeps the stream whatever autoDisposeStream says.
+    /// </summary>
     public static ResourceHandler FromStream(Stream stream, string mimeType, bool autoDisposeStream)
     {
-        return new ResourceHandler { Stream = stream, MimeType = mimeType, AutoDisposeStream = autoDisposeStream };
+        return new ResourceHandler { Stream = stream, MimeType = mimeType };
     }
 
     /// <summary>
@@ -108,14 +110,6 @@ public class ResourceHandler : IResourceHandler, IDisposable
     public virtual CefReturnValue ProcessRequestAsync(IRequest request, ICallback callback)
     {
         return CefReturnValue.Continue;
-    }
-
-    public void Dispose()
-    {
-        if (AutoDisposeStream)
-        {
-            Stream?.Dispose();
-        }
     }
 }
 
