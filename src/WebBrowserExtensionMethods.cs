@@ -17,8 +17,8 @@ internal static class WebBrowserExtensionMethods
     private static Stream GetStreamResource(string name)
     {
         // Slashes become dots to match manifest names; "/js/app.js" yields
-        // "Cyriren.Platform.Cef.wwwroot..js.app.js".
-        name = name.Replace("/", ".");
+        // "Cyriren.Platform.Cef.wwwroot.js.app.js".
+        name = name.TrimStart('/').Replace("/", ".");
 
         return Assembly.GetExecutingAssembly()
             .GetManifestResourceStream($"Cyriren.Platform.Cef.wwwroot.{name}");

@@ -130,15 +130,17 @@ public class WpfApplicationLifetime : IHostLifetime, IDisposable
     private void SubscribeOrCallCommunicator(out bool canStart)
     {
         canStart = true;
+        // The screenshot flag applies whatever the limit; a restriction set through
+        // Platform.RestrictPrintScreen stays.
+        Platform.IsPrintScreenRestricted |= WpfHostOptions.IsPrintScreenRestricted;
+
         // A limit above 1000, including the int.MaxValue default, skips instance counting and link
-        // forwarding, and also leaves the screenshot flag unapplied.
+        // forwarding.
         if (
             WpfHostOptions.MaxApplicationInstances > 1000)
         {
             return;
         }
-
-        Platform.IsPrintScreenRestricted = WpfHostOptions.IsPrintScreenRestricted;
 
         var instanceIndex = GetInstanceIndex();
         var processName = Process.GetCurrentProcess().ProcessName;
